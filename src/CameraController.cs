@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.Unity;
 using GameAnalyticsSDK;
 
 public class CameraController : MonoBehaviour

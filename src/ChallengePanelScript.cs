@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
-using Facebook.Unity;
-using UnityEngine.EventSystems;
 using Assets.SimpleLocalization;
 using GameAnalyticsSDK;
 
