@@ -8,9 +8,6 @@ public class CameraController : MonoBehaviour
     {
         GameAnalytics.Initialize();
 		
-        // Money is reset to 0 on every launch, not only the first, so it never carries over
-        // between sessions.
-        PlayerPrefs.SetInt("Money", 0);
         // Defaults are written only once; the FirstLaunch key marks that they exist, and deleting
         // all prefs brings this block back.
         if (!PlayerPrefs.HasKey("FirstLaunch"))
@@ -37,14 +34,14 @@ public class CameraController : MonoBehaviour
 
             PlayerPrefs.SetInt("CurrentSkin", 0);
 
-            // Skin0 is the only skin unlocked at start; Skin1 to Skin8 start locked, matching
-            // SkinCount 9.
+            // Skin0 is the only skin unlocked at start; Skin1 to Skin4 are for sale (0) and the
+            // secret Skin5 to Skin8 are locked behind quests (-1), matching SkinCount 9.
             PlayerPrefs.SetInt("Skin0", 1);
 
             for (int i = 1; i < 5; i++)
                 PlayerPrefs.SetInt("Skin" + i, 0);
             for (int i = 5; i < 9; i++)
-                PlayerPrefs.SetInt("Skin" + i, 0);
+                PlayerPrefs.SetInt("Skin" + i, -1);
 
             PlayerPrefs.SetInt("QuestCount", 20);
             // Quests are numbered from 1, so Target1..Target20 line up with CurrentQuest values
