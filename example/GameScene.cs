@@ -69,7 +69,7 @@ public class GameScene
         var planetNames = new[] { "Moon", "Mars", "Jupiter", "Saturn", "Uranus", "Neptune", "Pluto" };
         var planets = new GameObject[planetNames.Length];
         for (int i = 0; i < planets.Length; i++)
-            planets[i] = Picture(planetNames[i], game, planetNames[i].ToLower(), i % 2 == 0 ? -250 : 250, 200 + 800 * i).gameObject;
+            planets[i] = Picture(planetNames[i], game, planetNames[i].ToLower(), i % 2 == 0 ? -250 : 250, 200 + 1000 * i).gameObject;
         var spaceObjects = new[]
         {
             Picture("Satellite", game, "satellite", -500, 2000).gameObject,
@@ -374,8 +374,8 @@ public class GameScene
         menu.sliderController = sliderBackground;
         menu.musicOn = Art("music on");
         menu.musicOff = Art("music off");
-        menu.vibrateOn = Art("vibration on");
-        menu.vibrateOff = Art("vibration off");
+        menu.vibrateOn = Art("vibrate on");
+        menu.vibrateOff = Art("vibrate off");
         menu.ps = player;
         menu.rightSkinButton = rightSkin;
         menu.leftSkinButton = leftSkin;

@@ -320,6 +320,7 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             invokes.Clear();
+            Input.pending = false;
         }
 
         /// <summary>Runs whole frames for the given game time.</summary>
