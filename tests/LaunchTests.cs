@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Assets.SimpleLocalization;
 using UnityEngine;
 using Xunit;
 
@@ -6,18 +8,73 @@ using Xunit;
 public class LaunchTests
 {
     [Fact]
-    public void FirstLaunchWritesTheDefaults()
+    public void FirstLaunchWritesTheDefaultsAndALaterLaunchKeepsWhatWasEarned()
     {
-        Engine.prefsFile = null;
-        PlayerPrefs.DeleteAll();
-
-        new GameObject("Main Camera").AddComponent<CameraController>();
+        Game.Launch();
 
         Assert.Equal(5, PlayerPrefs.GetInt("Energy"));
         Assert.Equal(1, PlayerPrefs.GetInt("Skin0"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Skin1"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("Skin5"));
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuest"));
         Assert.Equal(20, PlayerPrefs.GetInt("Target20"));
         Assert.Equal(0, PlayerPrefs.GetInt("DailyReward0"));
         Assert.Equal(1, PlayerPrefs.GetInt("DailyReward6"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Ed_Tap"));
+
+        PlayerPrefs.SetInt("Money", 5000);
+        PlayerPrefs.SetInt("PowerLevel", 3);
+        Game.Relaunch();
+
+        Assert.Equal(5000, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(3, PlayerPrefs.GetInt("PowerLevel"));
+        Assert.Contains("Money: 5000", Game.Said.ToString());
+    }
+
+    [Fact]
+    public void TextsComeFromTheTableInEnglish()
+    {
+        Game.Launch();
+        Game.Do("tap");
+
+        var said = Game.Said.ToString();
+        Assert.Contains("TapToStart: TAP TO START", said);
+        Assert.Contains("EnergyLevelUp: Level up", said);
+        Assert.Contains("Claim: Claim", said);
+        Assert.Contains("Everyday: Come back every day", said);
+        Assert.Contains("TapHint: Tap when the marker is in the zone", said);
+        Assert.Equal("Have 10000 coins", Game.Scene.quests.description.text);
+    }
+
+    [Fact]
+    public void AMissingKeyFailsNamingIt()
+    {
+        LocalizationManager.Read();
+        LocalizationManager.Language = "English";
+
+        var failure = Assert.Throws<KeyNotFoundException>(() => LocalizationManager.Localize("Quest21.Begin"));
+        Assert.Contains("Quest21.Begin", failure.Message);
+    }
+
+    [Fact]
+    public void ResetWipesAndReloadsWithTheDefaultsWhileWipeOnlyWipes()
+    {
+        Game.Launch(() => { Game.TutorialDone(); PlayerPrefs.SetInt("Money", 5000); PlayerPrefs.SetInt("CurrentQuest", 3); });
+        var before = Game.Scene;
+
+        var said = Game.Do("reset");
+
+        Assert.NotSame(before, Game.Scene);
+        Assert.Equal(0, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuest"));
+        Assert.Contains("Money: 0", said);
+
+        PlayerPrefs.SetInt("Money", 700);
+        var scene = Game.Scene;
+        Game.Do("wipe");
+
+        Assert.Same(scene, Game.Scene);
+        Assert.False(PlayerPrefs.HasKey("FirstLaunch"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Money"));
     }
 }
