@@ -72,7 +72,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Vector3 eulerAngles { get; set; }
         public Transform parent => parentTransform;
-        public int childCount => children.Count;
 
         // World position: the parents' positions added up (the stand-in has no rotation or canvas scale).
         public Vector3 position

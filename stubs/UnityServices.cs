@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
         public static float deltaTime => 1f / 60f;
         public static float time => (float)now;
     }
