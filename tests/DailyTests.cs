@@ -39,18 +39,17 @@ public class DailyTests
     [Fact]
     public void TheCooldownIsMeasuredAgainstTheClock()
     {
-        Game.Launch(() =>
+        void ClaimedAt(DateTime time)
         {
-            PlayerPrefs.SetString("_timer", DateTime.Now.AddMinutes(-3).ToString("HH:mm:ss"));
-            PlayerPrefs.SetInt("_date", Today);
-        });
+            PlayerPrefs.SetString("_timer", time.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
+            PlayerPrefs.SetInt("_date", int.Parse(time.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
+        }
+
+        // The scene's cooldown is 2 minutes.
+        Game.Launch(() => ClaimedAt(DateTime.Now.AddMinutes(-3)));
         Assert.True(Offered);
 
-        Game.Launch(() =>
-        {
-            PlayerPrefs.SetString("_timer", DateTime.Now.AddMinutes(-1).ToString("HH:mm:ss"));
-            PlayerPrefs.SetInt("_date", Today);
-        });
+        Game.Launch(() => ClaimedAt(DateTime.Now));
         Assert.False(Offered);
     }
 
