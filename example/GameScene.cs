@@ -15,7 +15,6 @@ public class GameScene
     public SliderController slider;
     public GumController gum;
     public MainMenuController menu;
-    public EducationScript education;
     public ChallengePanelScript quests;
     public DailyReward daily;
     public PlayerScript player;
@@ -202,7 +201,6 @@ public class GameScene
         var timerButton = claimButton.AddComponent<Button>();
         var claimText = Label("Claim", claimButton.transform, "", 0, 0).gameObject;
         var everydayText = Label("Everyday", allObject.transform, "", 0, 250).gameObject;
-        var timeLabel = Label("DailyTime", allObject.transform, "", 0, -300);
         var dailyObject = Make("DailyReward");
         dailyObject.AddComponent<AudioSource>();
         var timeManagerObject = Make("TimeManager");
@@ -220,7 +218,7 @@ public class GameScene
         player.mouth = mouth;
         player.me = playerImage;
 
-        education = educationObject.AddComponent<EducationScript>();
+        var education = educationObject.AddComponent<EducationScript>();
         education.tap = hints[0].gameObject;
         education.quest = hints[1].gameObject;
         education.energy = hints[2].gameObject;
@@ -324,11 +322,9 @@ public class GameScene
 
         timeManagerObject.AddComponent<TimeManager>();
         daily = dailyObject.AddComponent<DailyReward>();
-        daily.timeLabel = timeLabel;
         daily.timerButton = timerButton;
         daily.minutes = 2;
         daily.rewardSigns = rewardSigns;
-        daily.claimButton = claimButton;
         daily.dailyCanvas = dailyCanvas;
         daily.allObject = allObject;
         daily.background = background.gameObject;
