@@ -76,7 +76,7 @@ public static class Host
 
     static string Click(GameObject button, Action onClick)
     {
-        if (!button.activeInHierarchy)
+        if (!Shown(button) || !OnScreen(button))
             return "  (" + button.name + " is hidden)\n";
         if (!button.GetComponent<Button>().interactable)
             return "  (" + button.name + " is not active now)\n";
@@ -94,6 +94,13 @@ public static class Host
             if (Mathf.Abs(t.localScale.x) < 0.05f || Mathf.Abs(t.localScale.y) < 0.05f)
                 return false;
         return true;
+    }
+
+    // On the screen: the centre lies in the 1080 x 1920 area around (0, 0) that the scene assumes.
+    static bool OnScreen(GameObject o)
+    {
+        var p = o.transform.position;
+        return Mathf.Abs(p.x) <= 540 && Mathf.Abs(p.y) <= 960;
     }
 
     /// <summary>Texts and pictures that changed, what was heard, and the marker while it runs.</summary>

@@ -125,11 +125,12 @@ public class DailyReward : MonoBehaviour
         } else if (PlayerPrefs.GetString("_timer") != "" && PlayerPrefs.GetString("_timer") != "Standby") {
             int oldDate = PlayerPrefs.GetInt("_date");
             int currentDate = TimeManager.sharedInstance.getCurrentDateNow();
-            // A later date enables the button without checking hours. An earlier date only logs
+            // A later date offers the reward without checking hours. An earlier date only logs
             // and leaves the button disabled.
             if (currentDate > oldDate) {
                 Debug.Log("Day has passed");
                 enableButton();
+                showCanvasAnimation();
                 return;
             } else if (currentDate == oldDate) {
                 Debug.Log("Same Day - configuring now");

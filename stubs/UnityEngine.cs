@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: not Unity, only the objects, components and player loop that the
-// game's scripts call, following the engine rules in shared/engine.md, plus the host's few calls
-// (Engine: build and reload a scene, step frames of 1/60 s, touch the screen, hear the devices).
+// game's scripts call, following the Unity rules they rely on (listed in the README), plus the
+// host's few calls (Engine: build and reload a scene, step frames of 1/60 s, touch the screen,
+// hear the devices).
 using System;
 using System.Collections;
 using System.Collections.Generic;

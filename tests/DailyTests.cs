@@ -28,6 +28,7 @@ public class DailyTests
 
         Game.Relaunch();
         Assert.False(Offered);
+        Assert.Contains("(ClaimButton is hidden)", Game.Do("claim"));
 
         PlayerPrefs.SetInt("_date", Today - 1);
         Game.Relaunch();

@@ -29,6 +29,10 @@ public class MenuTests
         Game.Do("wait 1.5");
         Assert.Equal(200, PlayerPrefs.GetInt("Money"));
         Assert.False(Interactable(button));
+
+        Game.Do("tap");
+        Game.Do("wait 2");
+        Assert.Contains("(EnergyButton is hidden)", Game.Do("energy"));
     }
 
     [Fact]
