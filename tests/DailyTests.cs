@@ -35,6 +35,8 @@ public class DailyTests
         Assert.True(Offered);
         Game.Do("claim");
         Assert.Equal(1500, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("DailyReward1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("DailyReward2"));
     }
 
     [Fact]

@@ -44,7 +44,7 @@ public class FlightTests
         Assert.True(cloudsShown);
         Assert.True(rocketX > 0);
         Assert.Contains(scores, s => Regex.IsMatch(s, @"^\d+$") && s.Length > 2);
-        Assert.Contains(scores, s => Regex.IsMatch(s, @"^\d+K$"));
+        Assert.Contains(scores, s => Regex.IsMatch(s, @"^\d{3}K$"));
         Assert.Contains(scores, s => Regex.IsMatch(s, @"^\d+\.\d\dM$"));
         var said = Game.Said.ToString();
         foreach (var sound in new[] { "sound: medal city", "sound: medal clouds", "sound: medal balloon", "sound: medal planet", "music: space music" })

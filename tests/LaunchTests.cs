@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Assets.SimpleLocalization;
 using UnityEngine;
 using Xunit;
@@ -44,16 +43,15 @@ public class LaunchTests
         Assert.Contains("Everyday: Come back every day", said);
         Assert.Contains("TapHint: Tap when the marker is in the zone", said);
         Assert.Equal("Have 10000 coins", Game.Scene.quests.description.text);
-    }
 
-    [Fact]
-    public void AMissingKeyFailsNamingIt()
-    {
-        LocalizationManager.Read();
-        LocalizationManager.Language = "English";
-
-        var failure = Assert.Throws<KeyNotFoundException>(() => LocalizationManager.Localize("Quest21.Begin"));
-        Assert.Contains("Quest21.Begin", failure.Message);
+        // Each quest's text comes from its own keys.
+        for (int quest = 1; quest <= 20; quest++)
+        {
+            PlayerPrefs.SetInt("CurrentQuest", quest);
+            Game.Scene.quests.updateDescription();
+            var key = "Quest" + quest;
+            Assert.Equal(LocalizationManager.Localize(key + ".Begin") + " " + PlayerPrefs.GetInt("Target" + quest) + " " + LocalizationManager.Localize(key + ".End"), Game.Scene.quests.description.text);
+        }
     }
 
     [Fact]

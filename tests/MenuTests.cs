@@ -46,6 +46,7 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("GumLevel"));
         Assert.Equal(2.9f * 0.95f, PlayerPrefs.GetFloat("WidthDecreaser"), 4);
         Assert.Contains("GumButtonPrice: 9000", said);
+        Assert.False(Interactable(Game.Scene.menu.upgradeGumButton));
         Assert.Equal("1", Game.Text(Game.Scene.menu.slideLevelText));
 
         Game.Do("wait 1.5");
@@ -84,6 +85,7 @@ public class MenuTests
 
         for (int i = 2; i <= 5; i++)
             said = Game.Do("right");
+        Assert.Contains("Player: [skin5 closed]", said);
         Assert.Contains("SkinPrice: 5", said);
         Assert.Contains("SkinPriceIcon: [trophy]", said);
         Game.Do("buy");
@@ -127,6 +129,7 @@ public class MenuTests
         Assert.False(Game.Scene.music.gameObject.activeSelf);
 
         Game.Said.Clear();
+        Game.Do("claim");
         Game.Do("tap");
         Game.Do("wait 1.5");
         Game.TapPerfect();

@@ -54,6 +54,7 @@ public class RoundTests
         Game.Do("wait 0.5");
         Assert.Equal("83", Game.Energy);
         Assert.Equal(12.1f, Game.Scene.slider.defaultWidth, 3);
+        Assert.Equal(3.55f, Game.Scene.slider.perfectWidth, 3);
 
         Assert.True(Game.TapDefault());
         Game.Do("wait 1");
@@ -63,44 +64,28 @@ public class RoundTests
     }
 
     [Fact]
-    public void AMissEmptiesTheEnergyAndEndsTheRound()
-    {
-        Game.Launch();
-        Game.Do("tap");
-
-        Assert.True(Game.TapMiss());
-
-        Assert.Equal(1, PlayerPrefs.GetInt("GameOver"));
-        Assert.Contains("sound: claps", Game.Said.ToString());
-        Game.Do("wait 0.5");
-        Assert.Equal("0", Game.Energy);
-    }
-
-    [Fact]
     public void EnergyDrainsAPointATurnOnceBothEndsAreReachedAndTheRoundEndsAtZero()
     {
         Game.Launch(() => PlayerPrefs.SetInt("Energy", 1));
         Game.Do("tap");
         Assert.True(Game.TapPerfect());
-        Game.Do("wait 0.5");
-        Assert.Equal("5", Game.Energy);
 
-        float lowest = 100, highest = 0;
-        var seen = new List<string> { "5" };
+        // The ends the marker reaches before the first drain: it restarts at one end, reaches the
+        // other and the first again (both ends reached), and the next arrival costs a point.
+        var ends = new List<bool>();
+        var seen = new List<string>();
         Assert.True(Game.WaitFor(() =>
         {
-            if (seen[seen.Count - 1] == "5")
-            {
-                lowest = System.Math.Min(lowest, Game.MarkerScore);
-                highest = System.Math.Max(highest, Game.MarkerScore);
-            }
-            if (Game.Energy != seen[seen.Count - 1])
+            var atTop = Game.MarkerScore > 90;
+            if (int.Parse(Game.Energy) >= 5 && (atTop || Game.MarkerScore < 10) && (ends.Count == 0 || ends[ends.Count - 1] != atTop))
+                ends.Add(atTop);
+            if (int.Parse(Game.Energy) <= 5 && (seen.Count == 0 || Game.Energy != seen[seen.Count - 1]))
                 seen.Add(Game.Energy);
             return Game.Scene.gum.blowingGum.activeSelf;
         }, 30));
 
         Assert.Equal(new[] { "5", "4", "3", "2", "1" }, seen);
-        Assert.True(lowest < 10 && highest > 90);
+        Assert.Equal(4, ends.Count);
         Assert.True(Game.WaitFor(() => Game.Scene.slider.needTapToStart, 10));
     }
 
@@ -116,12 +101,16 @@ public class RoundTests
 
         var said = "";
         Assert.True(Game.TapMiss());
+        Assert.Equal(1, PlayerPrefs.GetInt("GameOver"));
         said += Game.Said.ToString();
+        Assert.Contains("sound: claps", said);
         Assert.Contains("Explosion: [gum explosion]", said);
         Assert.Contains("  vibration\n", said);
         Assert.InRange(PlayerPrefs.GetInt("Money"), score, score + 1);
+        Game.Do("wait 0.5");
+        Assert.Equal("0", Game.Energy);
 
-        said = Game.Do("wait 5");
+        said = Game.Do("wait 4.5");
         Assert.True(Game.Scene.slider.needTapToStart);
         Assert.Contains("TapToStart: TAP TO START", said);
         Assert.Equal(PlayerPrefs.GetInt("Money"), PlayerPrefs.GetInt("CurrentScore"));

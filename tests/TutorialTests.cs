@@ -23,6 +23,10 @@ public class TutorialTests
         said = Game.Do("wait 8");
         Assert.Contains("EnergyHint: Upgrade energy to blow longer", said);
         Assert.Contains("RightArrow: [right arrow]", said);
+
+        // A later launch between two steps shows the step again and keeps the later buttons hidden.
+        Game.Relaunch();
+        Assert.Contains("EnergyHint: Upgrade energy to blow longer", Game.Said.ToString());
         Assert.Contains("(GumButton is hidden)", Game.Do("gum"));
 
         said = Game.Do("energy");
