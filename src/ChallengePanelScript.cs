@@ -35,10 +35,6 @@ public class ChallengePanelScript : MonoBehaviour
                 break;
         }
 
-		// This assignment overrides the language chosen by the switch above, so English is always
-		// used.
-		LocalizationManager.Language = "English";
-
     }
 
     void Start()

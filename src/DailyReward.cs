@@ -94,7 +94,7 @@ public class DailyReward : MonoBehaviour
     }
     void updateRewardBoard()
     {
-        for (int i = 0; i < rewardSigns.Length; i++)
+        for (int i = rewardSigns.Length - 1; i >= 0; i--)
         {
             if (PlayerPrefs.GetInt("DailyReward" + i.ToString()) == -1) // taken earlier
             {
@@ -105,7 +105,7 @@ public class DailyReward : MonoBehaviour
             {
                 rewardSigns[i].transform.localScale = baseScale * 1.1f;
                 rewardSigns[i].GetComponent<Image>().color = new Color (rewardSigns[i].GetComponent<Image>().color.r, rewardSigns[i].GetComponent<Image>().color.g, rewardSigns[i].GetComponent<Image>().color.b, 1f);
-                // nn ends as the last waiting index, which is the sign the pulse animates.
+                // nn ends as the first waiting index, which is the sign the pulse animates.
                 nn = i;
             }
             else //FUTURE REWARD
@@ -146,8 +146,8 @@ public class DailyReward : MonoBehaviour
     private void _configTimerSettings() {
         _startTime = TimeSpan.Parse(PlayerPrefs.GetString("_timer"));
 
-        // For example, 3, 30 and 0 give "3:30:0", a 3.5 hour cooldown.
-        _endTime = TimeSpan.Parse("" + hours + ":" + minutes + ":" + seconds);
+        // For example, 3, 30 and 0 give a 3.5 hour cooldown.
+        _endTime = new TimeSpan(hours, minutes, seconds);
 
         TimeSpan currentTime = TimeSpan.Parse(TimeManager.sharedInstance.getCurrentTimeNow());
         // Dates were equal, so both values are times on the same day and this is the time since
@@ -200,8 +200,8 @@ public class DailyReward : MonoBehaviour
 
         int i;
         int n = 0;
-        // Picks the last waiting index. If none is waiting, index 0 is paid.
-        for (i = 0; i < rewardSigns.Length; i++)
+        // Picks the first waiting index. If none is waiting, index 0 is paid.
+        for (i = rewardSigns.Length - 1; i >= 0; i--)
             {
                 if (PlayerPrefs.GetInt("DailyReward" + i.ToString()) == 0)
                 {

@@ -38,9 +38,6 @@ public class EducationScript : MonoBehaviour
                 break;
         }
 
-		// This assignment replaces the switch result, so the hints always use English.
-		LocalizationManager.Language = "English";
-
     }
 
     void Start()

@@ -151,8 +151,7 @@ public class GumController : MonoBehaviour {
         scoreText.text = "";
 
         cityLayersCount = cityLayers.Length;
-        // The first layer's Y is used as the common return height for every layer in
-        // removeCityObjects, and every layer is also returned to x 0 and scale 1 there.
+        // removeCityObjects returns every layer to the position and scale saved below.
         startCityY = cityLayers[0].transform.localPosition.y;
 
         startPlayerPosition = player.transform.localPosition;
@@ -899,6 +898,7 @@ public class GumController : MonoBehaviour {
         everythingGoToDefault = false;
         high = 0;
         highscore = 0f;
+        timeToShowSpaceBackground = false;
 
         skyStyle = false;
         spaceStyle = false;
@@ -1270,7 +1270,7 @@ public class GumController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The buildings, player and gum are restored to full size and their start positions over
+    /// The buildings, player and gum are restored to their start sizes and positions over
     /// downTime, with the gum shrinking back to 0.2. The gum is made visible again only after the
     /// move, at 1.1 × downTime.
     /// </summary>
@@ -1283,8 +1283,8 @@ public class GumController : MonoBehaviour {
         for (int i = 0; i < cityLayersCount; i++)
         {
             Debug.Log("Увеличиваем здания");
-            StartCoroutine(LerpFunctions.scaleByTime(cityLayers[i].transform, new Vector3(1, 1, 1), downTime, 0.01f));
-            StartCoroutine(LerpFunctions.lerpByTime(cityLayers[i].transform, new Vector3(0, startCityY, 0), downTime, 0.1f));
+            StartCoroutine(LerpFunctions.scaleByTime(cityLayers[i].transform, cityStartScales[i], downTime, 0.01f));
+            StartCoroutine(LerpFunctions.lerpByTime(cityLayers[i].transform, cityStartPositions[i], downTime, 0.1f));
         }
         StartCoroutine(LerpFunctions.scaleByTime(player.transform, new Vector3(1, 1, 1), downTime, 0.01f));
         StartCoroutine(LerpFunctions.lerpByTime(player.transform, startPlayerPosition, downTime, 0.1f));

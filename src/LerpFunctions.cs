@@ -43,8 +43,8 @@ public class LerpFunctions : MonoBehaviour
         float speed = 1 / time;
         Vector3 start_pos = objectToMove.localPosition;
         Vector3 direction = end_pos - objectToMove.localPosition;
-        // Stops either on reaching end_pos exactly or once elapsed time times speed reaches 1, so
-        // the last frame may stop just short of end_pos.
+        // Stops either on reaching end_pos exactly or once elapsed time times speed reaches 1; the
+        // object is then placed at end_pos.
         while (objectToMove.transform.localPosition != end_pos && (Time.time - startime) * speed < 1)
         {
             float move = Mathf.Lerp(0, 1, ((Time.time - startime)) * speed);
@@ -52,6 +52,7 @@ public class LerpFunctions : MonoBehaviour
             objectToMove.localPosition = start_pos + direction * move;
             yield return null;
         }
+        objectToMove.localPosition = end_pos;
     }
 
 
@@ -179,7 +180,7 @@ public class LerpFunctions : MonoBehaviour
             {
                 ratio += Time.deltaTime * multiplier;
 
-             s.color = new Color(s.color.r,s.color.g,s.color.b,  Mathf.Lerp(startColor.a, to, ratio)) ;
+             s.color = new Color(s.color.r,s.color.g,s.color.b,  Mathf.Lerp(from, to, ratio)) ;
             yield return null;
         }
 

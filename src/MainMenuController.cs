@@ -130,8 +130,6 @@ public class MainMenuController : MonoBehaviour {
                 Assets.SimpleLocalization.LocalizationManager.Language = "English";
                 break;
         }
-
-        Assets.SimpleLocalization.LocalizationManager.Language = "English";
     }
 
 	// Use this for initialization
@@ -429,7 +427,7 @@ public class MainMenuController : MonoBehaviour {
             moneyFrom = PlayerPrefs.GetInt("Money");
             // Caps the balance at 2147000000, just below int.MaxValue (2147483647). Stored money
             // then stays within int range.
-            if (PlayerPrefs.GetInt("Money") + (int)s < 2147000000)
+            if ((long)PlayerPrefs.GetInt("Money") + (int)s < 2147000000)
             {
                 PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + (int)s);
             }
@@ -1261,7 +1259,7 @@ public class MainMenuController : MonoBehaviour {
         moneyFrom = PlayerPrefs.GetInt("Money");
 
         // Same 2147000000 cap as refreshMoney and giveMoney.
-        if (PlayerPrefs.GetInt("Money") + m < 2147000000)
+        if ((long)PlayerPrefs.GetInt("Money") + m < 2147000000)
         {
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + m);
         }
@@ -1385,7 +1383,7 @@ public class MainMenuController : MonoBehaviour {
     {
         moneyFrom = PlayerPrefs.GetInt("Money");
 
-        if (PlayerPrefs.GetInt("Money") + s < 2147000000)
+        if ((long)PlayerPrefs.GetInt("Money") + s < 2147000000)
         {
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + s);
         }

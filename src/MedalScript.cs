@@ -29,7 +29,6 @@ public class MedalScript : MonoBehaviour
                 LocalizationManager.Language = "English";
                 break;
         }
-        LocalizationManager.Language = "English";
     }
 
     public void setSprite(string name)

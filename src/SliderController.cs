@@ -126,8 +126,6 @@ public class SliderController : MonoBehaviour
                 break;
         }
 
-        LocalizationManager.Language = "English";
-
     }
     private void Start()
     {
@@ -305,7 +303,7 @@ public class SliderController : MonoBehaviour
                     }
 
                     //попали ли в дефолтную зону но мимо перфект
-                    if (slideScore >= perfectScore - (perfectWidth / 2 - ((defaultWidth / 2 - perfectWidth / 2) / 2)) || slideScore <= perfectScore + (perfectWidth / 2 + ((defaultWidth / 2 - perfectWidth / 2) / 2)))
+                    if (slideScore >= perfectScore - (perfectWidth / 2 + ((defaultWidth / 2 - perfectWidth / 2) / 2)) && slideScore <= perfectScore + (perfectWidth / 2 + ((defaultWidth / 2 - perfectWidth / 2) / 2)))
                     {
                         gumScaleUpConst = 15;
                         energyCounter -= 17;
@@ -557,7 +555,7 @@ public class SliderController : MonoBehaviour
         }else if(hideTapText)
         {
             tapText.transform.localScale = Vector3.Lerp(tapText.transform.localScale, new Vector3(0, 0, 0), 0.15f);
-            if (Vector3.Distance(tapText.transform.localScale, tapTextScale) < 0.01f)
+            if (Vector3.Distance(tapText.transform.localScale, new Vector3(0, 0, 0)) < 0.01f)
             {
                 hideTapText = false;
                 tapScaleUp = false;

@@ -83,5 +83,12 @@ public class DailyTests
         Assert.Equal(0, PlayerPrefs.GetInt("DailyReward0"));
         for (int i = 1; i < 7; i++)
             Assert.Equal(1, PlayerPrefs.GetInt("DailyReward" + i));
+
+        // With no signs saved, all read as waiting: the first is paid.
+        Game.Launch();
+        Game.Do("wipe");
+        Game.Do("claim");
+        Assert.Equal(500, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("DailyReward0"));
     }
 }

@@ -49,6 +49,18 @@ public class FlightTests
         var said = Game.Said.ToString();
         foreach (var sound in new[] { "sound: medal city", "sound: medal clouds", "sound: medal balloon", "sound: medal planet", "music: space music" })
             Assert.Contains(sound, said);
+
+        // A lower round, with far taps, starts its fade into space where it enters the sky.
+        Assert.True(Game.WaitFor(() => Game.Scene.slider.needTapToStart && PlayerPrefs.GetInt("GameOver") == 0, 20));
+        Game.Do("tap");
+        Game.Said.Clear();
+        while (!Game.Said.ToString().Contains("sound: medal clouds"))
+            Assert.True(Game.TapWithin(8, 10));
+        Game.Do("wait 1");
+        Assert.Equal(0f, gum.spaceBackground.GetComponent<Image>().color.a);
+        Assert.True(Game.TapWithin(8, 10));
+        Game.Do("wait 1");
+        Assert.True(gum.spaceBackground.GetComponent<Image>().color.a > 0);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Assets.SimpleLocalization;
 using UnityEngine;
 using Xunit;
@@ -31,7 +32,7 @@ public class LaunchTests
     }
 
     [Fact]
-    public void TextsComeFromTheTableInEnglish()
+    public void TextsComeFromTheTableInTheSystemLanguage()
     {
         Game.Launch();
         Game.Do("tap");
@@ -51,6 +52,25 @@ public class LaunchTests
             Game.Scene.quests.updateDescription();
             var key = "Quest" + quest;
             Assert.Equal(LocalizationManager.Localize(key + ".Begin") + " " + PlayerPrefs.GetInt("Target" + quest) + " " + LocalizationManager.Localize(key + ".End"), Game.Scene.quests.description.text);
+        }
+
+        // A Russian system reads the Russian column, the medal captions too.
+        var culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
+        try
+        {
+            Game.Launch(() => Game.TutorialDone());
+            Game.Do("tap");
+            for (int i = 0; i < 3; i++)
+                Game.TapPerfect();
+            Game.Do("wait 1");
+            said = Game.Said.ToString();
+            Assert.Contains("TapToStart: НАЖМИ ЧТОБЫ НАЧАТЬ", said);
+            Assert.Contains("MedalCaption: Над городом!", said);
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = culture;
         }
     }
 

@@ -150,7 +150,7 @@ public class MenuTests
         Game.Do("claim");
         Assert.Equal(2147000000, PlayerPrefs.GetInt("Money"));
 
-        Game.Launch(() => PlayerPrefs.SetInt("Money", 2146999800));
+        Game.Launch(() => { PlayerPrefs.SetInt("Money", 2146999800); PlayerPrefs.SetInt("CurrentQuest", 11); });
         Game.Scene.quests.getReward();
         Assert.Equal(2147000000, PlayerPrefs.GetInt("Money"));
 

@@ -14,6 +14,7 @@ public class RoundTests
         var said = Game.Do("tap") + Game.Do("wait 2");
 
         Assert.False(Game.Scene.slider.needTapToStart);
+        Assert.False(Game.Scene.slider.tapText.activeSelf);
         Assert.Equal("140", Game.Energy);
         Assert.Contains("TapHint: Tap when the marker is in the zone", said);
         Assert.Contains("music: city music", said);
@@ -45,22 +46,33 @@ public class RoundTests
     }
 
     [Fact]
-    public void ADefaultTapCostsMoreAndLiftsLess()
+    public void ADefaultTapCostsMoreAndLiftsLessTheFurtherItIsFromThePerfectZone()
     {
         Game.Launch();
         Game.Do("tap");
+        var slider = Game.Scene.slider;
 
+        // The near part of the zone reaches (perfect + default) / 4 from the middle once this tap
+        // has narrowed both: 3.9, inside the perfect zone (5) the tap missed, so it counts as far.
         Assert.True(Game.TapDefault());
         Game.Do("wait 0.5");
-        Assert.Equal("83", Game.Energy);
-        Assert.Equal(12.1f, Game.Scene.slider.defaultWidth, 3);
-        Assert.Equal(3.55f, Game.Scene.slider.perfectWidth, 3);
+        Assert.Equal("80", Game.Energy);
+        Assert.Equal(12.1f, slider.defaultWidth, 3);
+        Assert.Equal(3.55f, slider.perfectWidth, 3);
 
-        Assert.True(Game.TapDefault());
+        // Widened, the near part reaches (3.55 + 57.1) / 4 = 15.2 to both sides.
+        slider.perfectWidth = 5;
+        slider.defaultWidth = 60;
+        Assert.True(Game.WaitFor(() => slider.sliderMovement && Game.MarkerScore > 62 && Game.MarkerScore < 68, 20));
+        Game.Do("tap");
+        Game.Do("wait 0.5");
+        Assert.Equal("63", Game.Energy);
+
+        Assert.True(Game.TapWithin(20, 40));
         Game.Do("wait 1");
-        Assert.Equal("66", Game.Energy);
-        // Two lifts of 15 give a height of 28 to 30.
-        Assert.InRange(int.Parse(Game.Scene.gum.scoreText.text), 245, 257);
+        Assert.Equal("43", Game.Energy);
+        // Lifts of 12, 15 and 12 give a height of 36 to 39.
+        Assert.InRange(int.Parse(Game.Scene.gum.scoreText.text), 294, 316);
     }
 
     [Fact]
@@ -156,7 +168,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void SmoothNumberChangeStepsATenthOfTheGapPlusOne()
+    public void SmoothNumberChangeStepsATenthOfTheGapPlusOneAndAFadeStartsFromTheGivenAlpha()
     {
         Game.Launch();
         var counter = Game.Scene.slider.energyBarScoreText;
@@ -180,5 +192,11 @@ public class RoundTests
         Assert.True(up.Count < 30);
         // 100 to 97 steps to 99, then snaps to 97 as the gap is under 2.
         Assert.Equal(new[] { "99", "97" }, down);
+
+        // A fade starts from the alpha it is given, not from the one the image has.
+        var shade = Game.Scene.daily.background.GetComponent<Image>();
+        shade.color = new Color(0, 0, 0, 1);
+        Game.Scene.slider.StartCoroutine(LerpFunctions.fromAlphaToAlpha(shade, 0, 0.6f, 0.5f));
+        Assert.InRange(shade.color.a, 0, 0.05f);
     }
 }
