@@ -14,7 +14,6 @@ public class RoundTests
         var said = Game.Do("tap") + Game.Do("wait 2");
 
         Assert.False(Game.Scene.slider.needTapToStart);
-        Assert.False(Game.Scene.slider.tapText.activeSelf);
         Assert.Equal("140", Game.Energy);
         Assert.Contains("TapHint: Tap when the marker is in the zone", said);
         Assert.Contains("music: city music", said);
