@@ -405,7 +405,7 @@ public class ChallengePanelScript : MonoBehaviour
 
                 // The new target is 1.5 times Money rounded down to hundreds, e.g. Money 12345
                 // gives 18517, then 18500.
-                PlayerPrefs.SetInt("Target" + (i + 1), (int)(((int)PlayerPrefs.GetInt("Money") * 1.5f)/100)*100);
+                PlayerPrefs.SetInt("Target" + (i + 1), (int)((PlayerPrefs.GetInt("Money") * 1.5f)/100)*100);
 
             }
 

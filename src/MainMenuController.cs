@@ -570,7 +570,7 @@ public class MainMenuController : MonoBehaviour {
             StartCoroutine(LerpFunctions.alphaToZero(gumAnimationObject.GetComponent<Image>(), 1.3f));
 
             //GA send data
-            GameAnalytics.NewDesignEvent("Upgrade:Energy", (float)nextEnergyLevel); 
+            GameAnalytics.NewDesignEvent("Upgrade:Energy", nextEnergyLevel); 
 
             // 1.34 s is just after the 1.3 s fade and 1.2 s move. The piece is removed only once
             // invisible, and the slider picks up the new energy level then.
@@ -653,7 +653,7 @@ public class MainMenuController : MonoBehaviour {
             StartCoroutine(LerpFunctions.alphaToZero(sliderAnimationObject.GetComponent<Image>(), 1.3f));
 
             //GA send data
-            GameAnalytics.NewDesignEvent("Upgrade:Gum", (float)nextGumLevel);
+            GameAnalytics.NewDesignEvent("Upgrade:Gum", nextGumLevel);
 
             Invoke("destroySliderAnimationAndFillPanel", 1.34f);
         }
@@ -1250,7 +1250,7 @@ public class MainMenuController : MonoBehaviour {
             ps.updateSkinAccess();
 
             //GA send data
-            GameAnalytics.NewDesignEvent("Buy:Skin", (float)ps.i);
+            GameAnalytics.NewDesignEvent("Buy:Skin", ps.i);
         }
     }
 
@@ -1393,13 +1393,12 @@ public class MainMenuController : MonoBehaviour {
         }
 
         moneyTo = PlayerPrefs.GetInt("Money");
-        int animationSum = s;
 
         questAnimationMoney.GetComponent<Text>().color = new Color(questAnimationMoney.GetComponent<Text>().color.r, questAnimationMoney.GetComponent<Text>().color.g, questAnimationMoney.GetComponent<Text>().color.b, 1f);
         // The reward text starts 100 units right of the quest panel and flies to the money bar
         // like the earned-money text.
         questAnimationMoney.transform.localPosition = new Vector3(challengePanel.transform.localPosition.x + 100, challengePanel.transform.localPosition.y, 0);
-        questAnimationMoney.GetComponent<Text>().text = animationSum.ToString();
+        questAnimationMoney.GetComponent<Text>().text = s.ToString();
 
         moneyLineChecker();
 

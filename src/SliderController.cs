@@ -335,7 +335,7 @@ public class SliderController : MonoBehaviour
                 // Bar width goes from energyBarFinishScale.x at zero energy to the starting width
                 // at full. For example, with start x 1 and 50 of 100 left, x is 0.015 + 0.5 *
                 // 0.985 = 0.5075. startEnergyCounter is assigned only in tapToStartClick.
-                energyBarTargetScale = new Vector3(energyBarFinishScale.x + (float)energyCounter / (float)startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
+                energyBarTargetScale = new Vector3(energyBarFinishScale.x + energyCounter / startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
                 // The count animates from whatever number the text shows now, so the text must
                 // always hold an integer.
                 StartCoroutine(LerpFunctions.smoothNumberChange(energyBarScoreText, int.Parse(energyBarScoreText.GetComponent<Text>().text), energyCounter, 10));
@@ -449,7 +449,7 @@ public class SliderController : MonoBehaviour
                     }
                     else
                     {
-                        energyBarTargetScale = new Vector3(energyBarFinishScale.x + (float)energyCounter / (float)startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
+                        energyBarTargetScale = new Vector3(energyBarFinishScale.x + energyCounter / startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
 
                         StartCoroutine(LerpFunctions.smoothNumberChange(energyBarScoreText, int.Parse(energyBarScoreText.GetComponent<Text>().text), energyCounter, 10));
                         changeEnergyBar = true;
@@ -500,7 +500,7 @@ public class SliderController : MonoBehaviour
                     }
                     else
                     {
-                        energyBarTargetScale = new Vector3(energyBarFinishScale.x + (float)energyCounter / (float)startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
+                        energyBarTargetScale = new Vector3(energyBarFinishScale.x + energyCounter / startEnergyCounter * (energyBarStartScale.x - energyBarFinishScale.x), energyBarFinishScale.y, energyBarFinishScale.z);
 
                         StartCoroutine(LerpFunctions.smoothNumberChange(energyBarScoreText, int.Parse(energyBarScoreText.GetComponent<Text>().text), energyCounter, 10));
                         changeEnergyBar = true;
