@@ -173,7 +173,7 @@ public class GumController : MonoBehaviour {
 
         //Всего 13 медалей на данный момент существуют, выводим их в массив
         medalsShown = new bool[13];
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < medalsShown.Length; i++)
         {
             medalsShown[i] = false;
         }
@@ -909,9 +909,7 @@ public class GumController : MonoBehaviour {
 
         changeScoreFontSize(high);
 
-        // The count of 13 must match the size of medalsShown and the highest medal index, which is
-        // 12.
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < medalsShown.Length; i++)
         {
             medalsShown[i] = false;
         }
