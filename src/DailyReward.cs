@@ -44,7 +44,7 @@ public class DailyReward : MonoBehaviour
     bool scaleDown;
     Vector3 scaleUpV;
     Vector3 scaleDownV;
-    int nn;
+    int pulsingSign;
     public AudioClip rewardSound;
     AudioSource audio;
     void Awake ()
@@ -105,8 +105,8 @@ public class DailyReward : MonoBehaviour
             {
                 rewardSigns[i].transform.localScale = baseScale * 1.1f;
                 rewardSigns[i].GetComponent<Image>().color = new Color (rewardSigns[i].GetComponent<Image>().color.r, rewardSigns[i].GetComponent<Image>().color.g, rewardSigns[i].GetComponent<Image>().color.b, 1f);
-                // nn ends as the first waiting index, which is the sign the pulse animates.
-                nn = i;
+                // pulsingSign ends as the first waiting index, which is the sign the pulse animates.
+                pulsingSign = i;
             }
             else //FUTURE REWARD
             {
@@ -305,8 +305,8 @@ public class DailyReward : MonoBehaviour
         {
             // Moves 6% toward the target each frame. Within 0.05 it switches direction, so the
             // speed depends on frame rate.
-            rewardSigns[nn].transform.localScale = Vector3.Lerp(rewardSigns[nn].transform.localScale, scaleUpV, 0.06f);
-            if (Vector3.Distance(rewardSigns[nn].transform.localScale, scaleUpV) < 0.05f)
+            rewardSigns[pulsingSign].transform.localScale = Vector3.Lerp(rewardSigns[pulsingSign].transform.localScale, scaleUpV, 0.06f);
+            if (Vector3.Distance(rewardSigns[pulsingSign].transform.localScale, scaleUpV) < 0.05f)
             {
                 scaleUp = false;
                 scaleDown = true;
@@ -314,8 +314,8 @@ public class DailyReward : MonoBehaviour
         }
         if (scaleDown)
         {
-            rewardSigns[nn].transform.localScale = Vector3.Lerp(rewardSigns[nn].transform.localScale, scaleDownV, 0.06f);
-            if (Vector3.Distance(rewardSigns[nn].transform.localScale, scaleDownV) < 0.05f)
+            rewardSigns[pulsingSign].transform.localScale = Vector3.Lerp(rewardSigns[pulsingSign].transform.localScale, scaleDownV, 0.06f);
+            if (Vector3.Distance(rewardSigns[pulsingSign].transform.localScale, scaleDownV) < 0.05f)
             {
                 scaleDown = false;
                 scaleUp = true;

@@ -749,15 +749,15 @@ public class GumController : MonoBehaviour {
         if (high > 200)
         {
             // Above height 200 the gum's target is clamped to 500 units below its rest position;
-            // below that the log curve in fun() sets the drop.
+            // below that the log curve in gumDrop() sets the drop.
             targetY = defaultGumY - 500;
         }
         else
         {
-            // fun(high) is a natural log curve, so the target drop grows quickly at first and then
+            // gumDrop(high) is a natural log curve, so the target drop grows quickly at first and then
             // flattens. For high = 100 it gives about 282, so targetY is about defaultGumY - 302.
-            // For high = 1, fun returns -340.48, which places targetY above the rest position.
-            targetY = defaultGumY - fun(high) - 20;
+            // For high = 1, gumDrop returns -340.48, which places targetY above the rest position.
+            targetY = defaultGumY - gumDrop(high) - 20;
         }
 
         // currentHighscore takes the previous score so the counter in Update animates from the old
@@ -865,7 +865,7 @@ public class GumController : MonoBehaviour {
         everythingGoToDefault = true;
     }
 
-    private float fun(int x)
+    private float gumDrop(int x)
     {
         // Mathf.Log(0) is negative infinity; the only caller in this class passes high after at
         // least one blow has been added.

@@ -87,18 +87,18 @@ public class LerpFunctions : MonoBehaviour
             yield return null;
         }
     }
-    public static IEnumerator smoothFloat(AudioSource start, float end, float time)
+    public static IEnumerator smoothFloat(AudioSource source, float end, float time)
     {
         float ratio = 0;
         float multiplier = 1 / time;
-        float beg = start.volume;
+        float beg = source.volume;
 
 
-        while (Mathf.Abs(end - start.volume) > 0.01f)
+        while (Mathf.Abs(end - source.volume) > 0.01f)
         {
             ratio += Time.deltaTime * multiplier;
 
-            start.volume = Mathf.Lerp(beg, end, ratio);
+            source.volume = Mathf.Lerp(beg, end, ratio);
             yield return null;
         }
     }
