@@ -136,8 +136,6 @@ public class GumController : MonoBehaviour {
     float startHighToShowSpaceBack;
     float endHighToShowSpaceBack;
 
-    float startCityY;
-
     Vector3 startPlayerPosition;
 
     private void Start()
@@ -151,9 +149,6 @@ public class GumController : MonoBehaviour {
         scoreText.text = "";
 
         cityLayersCount = cityLayers.Length;
-        // removeCityObjects returns every layer to the position and scale saved below.
-        startCityY = cityLayers[0].transform.localPosition.y;
-
         startPlayerPosition = player.transform.localPosition;
 
         //Вот такими строчками создаётся массив с заданным типом элементов и количеством ячеек

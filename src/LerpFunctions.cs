@@ -174,8 +174,6 @@ public class LerpFunctions : MonoBehaviour
         float ratio = 0;
         float multiplier = (1 / time);
 
-        Color startColor = s.color;
-
             while (Mathf.Abs(s.color.a - to)> 0.01f)
             {
                 ratio += Time.deltaTime * multiplier;
